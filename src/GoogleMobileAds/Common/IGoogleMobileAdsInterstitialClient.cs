@@ -1,0 +1,22 @@
+using GoogleMobileAds.Api;
+using UnityEngine;
+
+namespace GoogleMobileAds.Common
+{
+    /// <summary>
+    /// Interstitial operations; IsLoaded lets callers check readiness before calling
+    /// ShowInterstitial.
+    /// </summary>
+    internal interface IGoogleMobileAdsInterstitialClient
+    {
+        void CreateInterstitialAd(string adUnitId);
+
+        void LoadAd(AdRequest request);
+
+        bool IsLoaded();
+
+        void ShowInterstitial();
+
+        void DestroyInterstitial();
+    }
+}
