@@ -23,6 +23,7 @@ public class Toy : MonoBehaviour {
 
 		animator = GetComponent<Animator>();
 		sceneMasterGo = GameObject.FindGameObjectWithTag("SceneMaster");
+		Invoke("Jiggle", UnityEngine.Random.Range(JIGGLE_SEC_MIN,JIGGLE_SEC_MAX));
 
 	}
 
