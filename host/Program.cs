@@ -18,14 +18,16 @@ public class Program {
 			string command = words.Length > 0 ? words[0] : string.Empty;
 			string rest = words.Length > 1 ? words[1] : string.Empty;
 			string[] pair = rest.Split(' ', 2);
+			GameObject target = Engine.find(command == "tap" ? rest : pair[0]);
+			GameObject other = command == "drag" && pair.Length > 1 ? Engine.find(pair[1]) : null;
 			if (command == "quit") {
 				break;
-			} else if (command == "tap" && Engine.find(rest) != null) {
-				Engine.tap(Engine.find(rest));
-			} else if (command == "type" && Engine.find(pair[0]) != null) {
-				Engine.type(Engine.find(pair[0]), pair.Length > 1 ? pair[1] : string.Empty);
-			} else if (command == "drag" && pair.Length > 1 && Engine.find(pair[0]) != null && Engine.find(pair[1]) != null) {
-				Engine.drag(Engine.find(pair[0]), Engine.find(pair[1]));
+			} else if (command == "tap" && target != null) {
+				Engine.tap(target);
+			} else if (command == "type" && target != null) {
+				Engine.type(target, pair.Length > 1 ? pair[1] : string.Empty);
+			} else if (command == "drag" && target != null && other != null) {
+				Engine.drag(target, other);
 			} else if (command == "back") {
 				Engine.key(KeyCode.Escape);
 			} else if (command == "wait" && double.TryParse(rest, out double seconds)) {
