@@ -79,14 +79,15 @@ public class UserPanelManager : MonoBehaviour {
 	}
 
 	public void startPress(){
-		string name = GameObject.FindGameObjectWithTag("UserEditName").GetComponent<InputField>().text;
+		// ';' separates the saved fields, so it is taken out of the name.
+		string name = GameObject.FindGameObjectWithTag("UserEditName").GetComponent<InputField>().text.Replace(";", "");
 		// A name that is empty or only whitespace is rejected with a failure sound and nothing is
 		// saved.
 		if (name.Trim().Length > 0) {
 			SceneMaster sceneMaster = GameObject.FindGameObjectWithTag ("SceneMaster").GetComponent<SceneMaster> ();
 			PersistanceManager persistanceManager = sceneMaster.GetComponent<PersistanceManager> ();
 			UserBean userBean = new UserBean();
-			userBean.name = GameObject.FindGameObjectWithTag("UserEditName").GetComponent<InputField>().text;
+			userBean.name = name;
 			userBean.picture = pictureId.ToString();
 			if(userId == -1){ //new user
 				userBean.id = persistanceManager.getNewUserID();

@@ -97,7 +97,7 @@ public class GameTests {
 		Assert.Contains("UserEditPicture: image fox", Engine.screen());
 		tap("RightArrow");
 		tap("RightArrow");
-		Engine.type(Engine.find("UserEditName"), "Ala");
+		Engine.type(Engine.find("UserEditName"), "Al;a");
 		tap("Start");
 		UserBean user = persistance.getUsers().Single();
 		Assert.Equal(new[] { "1", "Ala", "1" }, new[] { user.id, user.name, user.picture });
