@@ -76,8 +76,6 @@ public class MainMenuManager : MonoBehaviour
 	}
 
 	public void refreshProfiles() {
-		int i = 0;
-
 		int z = existingUsersPanel.transform.childCount;
 		if (z>0) {
 			// Children are copied out first because detaching them while looping would shift the
@@ -97,10 +95,9 @@ public class MainMenuManager : MonoBehaviour
 
 		PersistanceManager pm = GameObject.FindGameObjectWithTag ("SceneMaster").GetComponent<PersistanceManager> ();
 		List<UserBean> users = pm.getUsers ();
-		i = users.Count;
 		// Shows the "new player" tile only while fewer than three players are saved. It is added
 		// before the existing players, so it comes first in the panel.
-		if (i < 3) {
+		if (users.Count < 3) {
 			
 			GameObject newUserItem = Instantiate (newUserPrefab) as GameObject;
 			newUserItem.transform.SetParent (existingUsersPanel.transform, false); 

@@ -17,8 +17,7 @@ public class PersistanceManager : MonoBehaviour {
 			androidClass = new AndroidJavaClass ("com.galdanex.unitybridge.PersistanceHelper");
 			AndroidJavaClass playerClass = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject activity = playerClass.GetStatic<AndroidJavaObject> ("currentActivity");
-			object[] parameters = {activity};
-			androidClass.CallStatic ("init", parameters);
+			androidClass.CallStatic ("init", activity);
 		} catch (System.Exception ex) {
 			// If this fails, androidClass stays null. getValue then returns empty, while setValue
 			// and storeUser throw.
@@ -30,8 +29,7 @@ public class PersistanceManager : MonoBehaviour {
 
 	public void recordException(string exception) {
 		try{
-			object[] parameters = {exception};
-			androidClass.CallStatic("catchException", parameters);
+			androidClass.CallStatic("catchException", exception);
 		}catch{
 			Debug.LogError ("Couldnt record the exception: " + exception);
 		}
@@ -165,8 +163,7 @@ public class PersistanceManager : MonoBehaviour {
 	{
 
 		try{
-			object[] parameters = {key};
-			string value = androidClass.CallStatic<string> ("get", parameters);
+			string value = androidClass.CallStatic<string> ("get", key);
 			Debug.Log ("GET Key:" + key + " value:" + value);
 			return value;
 		}catch(System.Exception ex) {
@@ -178,9 +175,8 @@ public class PersistanceManager : MonoBehaviour {
 
 	public void setValue(string key, string value) {
 
-		object[] parameters = {key, value};
 		Debug.Log ("STORE Key:" + key + " value:" + value);
-		androidClass.CallStatic ("store", parameters);
+		androidClass.CallStatic ("store", key, value);
 	}
 
 

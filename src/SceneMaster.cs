@@ -66,8 +66,8 @@ public class SceneMaster : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		soundManager = base.GetComponent<SoundManager>();
-		adManager = base.GetComponent<AdMobManager>();
+		soundManager = GetComponent<SoundManager>();
+		adManager = GetComponent<AdMobManager>();
 
 		// Copies only the three list references, so both arrays share the same ArrayList objects.
 		Array.Copy(startupAvailGameModes, currentAvailGameModes, 3);

@@ -48,8 +48,7 @@ public class TTSManager : MonoBehaviour {
 	public static string sanitizeText(string text) {
 		// Lowercases and turns Polish letters into plain ones so the name matches a clip file
 		// name.
-		string s = text.ToLower().Replace("ł","l").Replace("ó","o").Replace("ź","z").Replace("ż","z").Replace("ń","n").Replace("ś","s").Replace("ć","c").Replace("ą", "a").Replace("ę","e");
-		return s;
+		return text.ToLower().Replace("ł","l").Replace("ó","o").Replace("ź","z").Replace("ż","z").Replace("ń","n").Replace("ś","s").Replace("ć","c").Replace("ą", "a").Replace("ę","e");
 	}
 
 
@@ -62,11 +61,9 @@ public class TTSManager : MonoBehaviour {
 
 	//return language read from the device or pl by default
 	public static string getDeviceLanguage() {
-		string lang;
 		try {
 			// If the helper failed to start, this call throws and Polish is returned.
-			lang = androidClass.CallStatic<string>("getCurrentLanguage");
-			return lang;
+			return androidClass.CallStatic<string>("getCurrentLanguage");
 		} catch {
 			Utils.error("Error in getDeviceLanguage, returning default pl");
 			return LANG_PL;

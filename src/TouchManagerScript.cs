@@ -59,8 +59,7 @@ public class TouchManagerScript : MonoBehaviour {
 						// A zero-length 2D raycast picks the collider under the finger.
 						RaycastHit2D chit = Physics2D.Raycast(ray,Vector2.zero);
 						if (chit && chit.collider && chit.transform) {
-							GameObject selectedGo;
-							selectedGo = chit.transform.gameObject;
+							GameObject selectedGo = chit.transform.gameObject;
 							if ( selectedGo && selectedGo.tag == "Toy") {
 								touchBegin(selectedGo, ray);
 							}							
@@ -122,8 +121,7 @@ public class TouchManagerScript : MonoBehaviour {
 	private void touchEnded() {
 		
 		//set timer to bring object back home if it was not used to drop toy in EnterTrigger
-		GetBackHomeScript gbh;
-		gbh = selectedObject.GetComponent<GetBackHomeScript>();
+		GetBackHomeScript gbh = selectedObject.GetComponent<GetBackHomeScript>();
 		if (gbh != null) {
 			// Sends the toy home after 2 s unless a box took it first.
 			gbh.kickOffResetTimer(2f);

@@ -19,9 +19,8 @@ public class UserBean
 	public override String ToString () {
 		// Fields must stay in this order, since init reads them back by position; a ';' inside the
 		// name or picture would shift them.
-		String s = id + ";" + name +";" + games + ";" + totalPoints + ";" + wordsCorrect + ";" + 
+		return id + ";" + name +";" + games + ";" + totalPoints + ";" + wordsCorrect + ";" + 
 			picture + ";" + lastPlayed + ";" + highScore;
-		return s;
 	}
 	
 	public void init(String data) 
