@@ -76,12 +76,12 @@ public class MainMenuManager : MonoBehaviour
 	}
 
 	public void refreshProfiles() {
-		int z = existingUsersPanel.transform.childCount;
-		if (z>0) {
+		int childCount = existingUsersPanel.transform.childCount;
+		if (childCount>0) {
 			// Children are copied out first because detaching them while looping would shift the
 			// child indices.
 			List<GameObject> list = new List<GameObject> ();
-			for (int x = 0; x < z; x++) {
+			for (int x = 0; x < childCount; x++) {
 				GameObject go = existingUsersPanel.transform.GetChild (x).gameObject;
 				list.Add (go);
 			}
@@ -119,8 +119,8 @@ public class MainMenuManager : MonoBehaviour
 				// The prefab layout is fixed: child 0 is the picture, child 1 holds the name and
 				// high score, child 2 is delete, child 3 is edit.
 				Transform gridPanel = item.transform.GetChild (1);
-				Text name = gridPanel.GetChild(0).GetComponent<Text>();
-				name.text = bean.name;
+				Text nameText = gridPanel.GetChild(0).GetComponent<Text>();
+				nameText.text = bean.name;
 
 				Text highScore = gridPanel.GetChild(1).GetChild(1).GetComponent<Text>();
 				highScore.text = bean.highScore.ToString ();

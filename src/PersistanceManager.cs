@@ -8,7 +8,7 @@ using System.Collections.Generic;
 public class PersistanceManager : MonoBehaviour {
 
 	private static AndroidJavaClass androidClass;
-	public static string KEY_USER_ID_NAMES = "userIds" ;
+	public static string KEY_USER_IDS = "userIds" ;
 	public static string KEY_USER_DATA = "userData_";
 
 	private void Awake() {
@@ -36,7 +36,7 @@ public class PersistanceManager : MonoBehaviour {
 	}
 
 	public string getNewUserID() {
-		string userIds = getValue (KEY_USER_ID_NAMES);
+		string userIds = getValue (KEY_USER_IDS);
 		if (userIds == string.Empty) {
 			return "1";
 		}
@@ -61,7 +61,7 @@ public class PersistanceManager : MonoBehaviour {
 	}
 
 	public List<UserBean> getUsers() {
-		string userIds = getValue (KEY_USER_ID_NAMES);
+		string userIds = getValue (KEY_USER_IDS);
 		if (userIds != string.Empty) {
 			string[] ids = userIds.Split (';');
 			List<UserBean> users = new List<UserBean> ();
@@ -89,7 +89,7 @@ public class PersistanceManager : MonoBehaviour {
 	public void deleteUser(string userId) {
 		Debug.Log ("Deleting user with id:" + userId);
 		try {
-			string userIds = getValue (KEY_USER_ID_NAMES);
+			string userIds = getValue (KEY_USER_IDS);
 			if (userIds != string.Empty) {
 				string newIds = string.Empty;
 				string[] ids = userIds.Split (';');
@@ -100,7 +100,7 @@ public class PersistanceManager : MonoBehaviour {
 						newIds += id + ";";
 					}
 				}
-				setValue (KEY_USER_ID_NAMES, newIds);
+				setValue (KEY_USER_IDS, newIds);
 			} 
 			// The record is blanked rather than removed.
 			setValue (KEY_USER_DATA + userId, string.Empty);
@@ -123,7 +123,7 @@ public class PersistanceManager : MonoBehaviour {
 		}
 		Debug.Log ("Storing user data, id:" + KEY_USER_DATA + bean.id + " data:" + bean.ToString ());
 		setValue (KEY_USER_DATA + bean.id, bean.ToString ());
-		string userIds = getValue (KEY_USER_ID_NAMES);
+		string userIds = getValue (KEY_USER_IDS);
 		bool found = false;
 		Debug.Log ("ids:" + userIds + " vs bean.id" + bean.id);
 		string[] ids = userIds.Split (';');
@@ -142,7 +142,7 @@ public class PersistanceManager : MonoBehaviour {
 				newIds = userIds + ";" + bean.id.ToString ();
 			}
 			Debug.Log ("Storing new ids:" + newIds);
-			setValue (KEY_USER_ID_NAMES, newIds);
+			setValue (KEY_USER_IDS, newIds);
 		} 
 	}
 

@@ -275,17 +275,17 @@ public class SceneMaster : MonoBehaviour
 		int maxpossibleItems = Math.Min(6, availGoodWords[gameMode][letter].Count);
 		int goodWordsOnStage = UnityEngine.Random.Range (Math.Min(2, maxpossibleItems), maxpossibleItems);
 		ArrayList goodWordsTemp = new ArrayList();
-		ArrayList toyWords3 = new ArrayList(availGoodWords[gameMode][letter]);
+		ArrayList remainingGoodWords = new ArrayList(availGoodWords[gameMode][letter]);
 
 		// Draws matching words without repeats until the chosen count is reached.
 		while (goodWordsTemp.Count < goodWordsOnStage)
 		{
-			int j = UnityEngine.Random.Range(0, toyWords3.Count);
-			string s1 = toyWords3[j].ToString();
-			if(goodWordsTemp.IndexOf(s1) == -1)
+			int j = UnityEngine.Random.Range(0, remainingGoodWords.Count);
+			string goodWord = remainingGoodWords[j].ToString();
+			if(goodWordsTemp.IndexOf(goodWord) == -1)
 			{
-				goodWordsTemp.Add(s1);
-				toyWords3.Remove(s1);
+				goodWordsTemp.Add(goodWord);
+				remainingGoodWords.Remove(goodWord);
 			}
 		}
 
@@ -293,9 +293,9 @@ public class SceneMaster : MonoBehaviour
 		// enough such words, or the loop never ends.
 		while (goodWordsTemp.Count < TOYS_ON_SCENE)
 		{
-			string s2 = Constants.TOY_WORDS[UnityEngine.Random.Range(0, Constants.TOY_WORDS.Count())];
-			if(availGoodWords[gameMode][letter].IndexOf(s2) == -1 & goodWordsTemp.IndexOf(s2) == -1)
-				goodWordsTemp.Add(s2);
+			string otherWord = Constants.TOY_WORDS[UnityEngine.Random.Range(0, Constants.TOY_WORDS.Count())];
+			if(availGoodWords[gameMode][letter].IndexOf(otherWord) == -1 & goodWordsTemp.IndexOf(otherWord) == -1)
+				goodWordsTemp.Add(otherWord);
 		}
 
 		// Toys dropped correctly last round were deactivated; they are brought back and sent home
@@ -311,15 +311,15 @@ public class SceneMaster : MonoBehaviour
 
 		// FindGameObjectsWithTag only returns active toys, so the reactivation above has to happen
 		// first.
-		GameObject[] Toys = GameObject.FindGameObjectsWithTag("Toy");
-		if(Toys.Count() > TOYS_ON_SCENE){
+		GameObject[] toys = GameObject.FindGameObjectsWithTag("Toy");
+		if(toys.Count() > TOYS_ON_SCENE){
 			Utils.error("Number of toys to be updated is more than TOYS_ON_SCENE, WTF???");
 			remainingToys = TOYS_ON_SCENE;
 		}
 
 		// Each toy takes a random word and the word is removed, so no two toys share one; the
 		// sprite comes from the same index in TOY_WORDS.
-		foreach (GameObject toyGo in Toys) {
+		foreach (GameObject toyGo in toys) {
 			Toy toy = toyGo.GetComponent<Toy>();
 			int j = UnityEngine.Random.Range(0, goodWordsTemp.Count);
 			string s = goodWordsTemp[j].ToString();

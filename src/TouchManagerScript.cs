@@ -31,9 +31,9 @@ public class TouchManagerScript : MonoBehaviour {
 				Application.Quit();
 			}
 			else {
-				GameObject gameObject = GameObject.FindGameObjectWithTag("SceneMaster");
-				if (gameObject) {
-					SceneMaster sceneMaster = gameObject.GetComponent<SceneMaster>();
+				GameObject sceneMasterGo = GameObject.FindGameObjectWithTag("SceneMaster");
+				if (sceneMasterGo) {
+					SceneMaster sceneMaster = sceneMasterGo.GetComponent<SceneMaster>();
 					if(sceneMaster) { 
 						sceneMaster.hideGameItems();
 					}
@@ -57,9 +57,9 @@ public class TouchManagerScript : MonoBehaviour {
 					case TouchPhase.Began:
 						Vector3 ray = Camera.main.ScreenToWorldPoint(touch.position);
 						// A zero-length 2D raycast picks the collider under the finger.
-						RaycastHit2D chit = Physics2D.Raycast(ray,Vector2.zero);
-						if (chit && chit.collider && chit.transform) {
-							GameObject selectedGo = chit.transform.gameObject;
+						RaycastHit2D hit = Physics2D.Raycast(ray,Vector2.zero);
+						if (hit && hit.collider && hit.transform) {
+							GameObject selectedGo = hit.transform.gameObject;
 							if ( selectedGo && selectedGo.tag == "Toy") {
 								touchBegin(selectedGo, ray);
 							}							

@@ -381,9 +381,9 @@ public class GameTests {
 	public void persistanceGivesNewIdsDeletesAndKeepsTheNewerStatistics() {
 		PersistanceManager pm = persistance;
 		Assert.Equal("1", pm.getNewUserID());
-		pm.setValue(PersistanceManager.KEY_USER_ID_NAMES, "3;x;1");
+		pm.setValue(PersistanceManager.KEY_USER_IDS, "3;x;1");
 		Assert.Equal("4", pm.getNewUserID());
-		pm.setValue(PersistanceManager.KEY_USER_ID_NAMES, string.Empty);
+		pm.setValue(PersistanceManager.KEY_USER_IDS, string.Empty);
 		UserBean played = new UserBean();
 		played.init("1;Ala;2;7;9;3;" + new DateTime(2026, 5, 4, 3, 2, 1) + ";5");
 		pm.storeUser(played);
