@@ -273,7 +273,7 @@ public class SceneMaster : MonoBehaviour
 		//at least 2 matching words
 		// and the rest replaced by toys not matching words
 		int maxpossibleItems = Math.Min(6, availGoodWords[gameMode][letter].Count);
-		int goodWordsOnStage = UnityEngine.Random.Range (Math.Min(2, maxpossibleItems), maxpossibleItems);
+		int goodWordsOnStage = UnityEngine.Random.Range (Math.Min(MIN_RIGHT_WORDS_ON_SCENE, maxpossibleItems), maxpossibleItems);
 		ArrayList goodWordsTemp = new ArrayList();
 		ArrayList remainingGoodWords = new ArrayList(availGoodWords[gameMode][letter]);
 
