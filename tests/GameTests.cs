@@ -11,8 +11,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each job of the game played through the main scene as the host plays it, with the players kept
-/// in a fresh data folder.
+/// What a player does in the game, played through the main scene as the host plays it, with the
+/// players kept in a fresh data folder.
 /// </summary>
 public class GameTests {
 
@@ -332,7 +332,7 @@ public class GameTests {
 		}
 	}
 
-	// The rules the jobs rest on.
+	// The rules the game rests on.
 
 	[Fact]
 	public void boxesTakeTheWordsThatFitTheModeAndLetter() {
